@@ -134,6 +134,7 @@ public class GamePlay : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Escape))
         {
+             Time.timeScale = 1.0f;
              Application.LoadLevel("LevelSelection");
            
         }
@@ -191,6 +192,11 @@ public class GamePlay : MonoBehaviour
         Players[CarNumber-1].transform.rotation = this.transform.rotation;
         Players[CarNumber-1].transform.position = this.transform.position;
         Players[CarNumber-1].rigidbody.isKinematic = true;
+
+        // Until a zone is cleared, the car respawns where the level placed it.
+        respawnObject = new GameObject("Respawn");
+        respawnObject.transform.position = transform.position;
+        respawnObject.transform.rotation = transform.rotation;
 
         // carReset moves transform.parent, so this controller must stay parented to the car.
         transform.parent = Players[CarNumber-1].transform;
@@ -369,8 +375,8 @@ public class GamePlay : MonoBehaviour
         Ad.ShowInterstitial();
         // visual
         Debug.Log("Pause");
-        // Time scale 0 also freezes WaitForSeconds and physics. Retry, Level and Menu set it back
-        // to 1 so the next scene isn't frozen.
+        // Time scale 0 also freezes WaitForSeconds and physics. Retry, Level, Menu and the back key
+        // set it back to 1 so the next scene isn't frozen.
         Time.timeScale = 0.0f;
         tempObj = new int[] { 3 };
         SetActiveItem(tempObj);

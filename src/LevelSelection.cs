@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using DarkTonic.MasterAudio;
 
 public class LevelSelection : MonoBehaviour{
 	
@@ -19,9 +20,9 @@ public class LevelSelection : MonoBehaviour{
 		
 		Debug.Log (PlayerPrefs.GetInt("LevelCompleted"));
 		// The bound is inclusive, so a stored value of 2 unlocks buttons 0 to 2, the first three
-		// levels; with no saved progress only the first button is enabled. The stored value must
-		// stay below Levels.Length.
-		for(int i=0;i<=PlayerPrefs.GetInt("LevelCompleted");i++)
+		// levels; with no saved progress only the first button is enabled. A value of Levels.Length
+		// or more unlocks them all.
+		for(int i=0;i<=PlayerPrefs.GetInt("LevelCompleted") && i<Levels.Length;i++)
 		{
 			
 			Levels[i].GetComponent<Button>().interactable=true;

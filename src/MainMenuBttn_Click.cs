@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using DarkTonic.MasterAudio;
 
 public class MainMenuBttn_Click : MonoBehaviour
 {

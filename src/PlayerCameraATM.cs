@@ -1,0 +1,8 @@
+using UnityEngine;
+
+// The automatic camera: it follows the car _distance behind and _height above. No renderer here.
+public class PlayerCameraATM : MonoBehaviour
+{
+    public static float _distance;
+    public static float _height;
+}
