@@ -160,7 +160,7 @@ namespace UnityEngine
         public static bool quit;
 
         public static void LoadLevel(string name) => pending = name;
-        public static void LoadLevel(int index) => pending = index < Engine.scenes.Length ? Engine.scenes[index] : "#" + index;
+        public static void LoadLevel(int index) => pending = index < Engine.scenes.Length ? Engine.scenes[index] : "build index " + index;
         public static void OpenURL(string url) => Console.WriteLine("OpenURL " + url);
         public static void Quit() { Console.WriteLine("Quit: the game closes"); quit = true; }
     }
