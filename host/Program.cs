@@ -141,8 +141,13 @@ public static class Program
         Make("Count", play.UI[6], typeof(Text));
         Make("CollisionSprite", null, typeof(Image));
         Vector3[] zones = { new Vector3(0, 0, 30), new Vector3(30, 0, 30), new Vector3(30, 0, 60) };
-        play.parkingArea = zones.Select((p, i) => Make("Parking" + (i + 1), null, typeof(ParkingTrigger), typeof(Collider))).ToArray();
-        for (int i = 0; i < zones.Length; i++) { play.parkingArea[i].transform.position = zones[i]; play.parkingArea[i].SetActive(false); }
+        play.parkingArea = new GameObject[zones.Length];
+        for (int i = 0; i < zones.Length; i++)
+        {
+            play.parkingArea[i] = Make("Parking" + (i + 1), null, typeof(ParkingTrigger), typeof(Collider));
+            play.parkingArea[i].transform.position = zones[i];
+            play.parkingArea[i].SetActive(false);
+        }
         play.Players = new[] { Make("Car1", null, typeof(Rigidbody), typeof(Collider)), Make("Car2", null, typeof(Rigidbody), typeof(Collider)) };
         play.arrow = Make("Arrow", null);
         play.arrow.transform.position = new Vector3(5, 2, 0);

@@ -229,10 +229,11 @@ namespace UnityEngine
         public static void Load(string name)
         {
             Application.pending = null;
-            if (!scenes.Contains(name)) { Debug.LogError("Level '" + name + "' is not in the build"); return; }
+            int index = Array.IndexOf(scenes, name);
+            if (index < 0) { Debug.LogError("Level '" + name + "' is not in the build"); return; }
             objects.Clear();
             routines.Clear();
-            Application.loadedLevel = Array.IndexOf(scenes, name);
+            Application.loadedLevel = index;
             Application.loadedLevelName = name;
             build(name);
             foreach (var b in Scripts()) Begin(b);

@@ -28,11 +28,11 @@ public class GameTests
     static bool Clickable(string name) => Find(name).GetComponent<Button>().interactable;
     static Transform Car => Find("Car1").transform;
 
-    static string StartLevel(int level)
+    static void StartLevel(int level)
     {
         PlayerPrefs.SetInt("LevelCompleted", level - 1);
         Program.Boot();
-        return Run("play", "Level" + level, "wait 4");
+        Run("play", "Level" + level, "wait 4");
     }
 
     [Fact]
