@@ -201,7 +201,8 @@ public class GamePlay : MonoBehaviour
         // carReset moves transform.parent, so this controller must stay parented to the car.
         transform.parent = Players[CarNumber-1].transform;
         ParkingTrigger.PlayerCar = Players[CarNumber-1];
-        GameStart = true;
+        // Initializ sets GameStart at "GO!", so hits, resets and the timer wait for the countdown.
+        GameStart = false;
     }
 
     public void loadGameAssets()
@@ -440,9 +441,10 @@ public class GamePlay : MonoBehaviour
         {
             tempObj = new int[] { 0 }; SetActiveItem(tempObj);
         }
-        // Unlocking the next level
+        // Unlocking the next level; replaying an earlier level keeps the progress as it is.
         int completed = PlayerPrefs.GetInt("LevelCompleted");
-        PlayerPrefs.SetInt("LevelCompleted", completed + 1);
+        if (currentlevel > completed)
+            PlayerPrefs.SetInt("LevelCompleted", currentlevel);
 
         // Total Score
         int tempScore = (PlayerPrefs.GetInt("TotalScore") + ((int)timer.timeLeft) * 50);

@@ -23,7 +23,7 @@ public const float DefaultVolumeLevel = .5f;
 						PlayerPrefs.SetFloat ("VolumeLevel", 1f);
 						PlayerPrefs.SetInt ("Controller", 3);//3 accelerometer
 
-				PlayerPrefs.GetString ("Admob", "SG");//Admob
+				PlayerPrefs.SetString ("Admob", "SG");//Admob
 				}
 				if (_isLoginOnce == "True") {
 						print (" isLoginOnce " + _isLoginOnce);

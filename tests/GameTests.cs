@@ -155,9 +155,9 @@ public class GameTests
         Assert.True(Find("ManualCamera").GetComponent<Camera>().enabled);
         Run("Pause", "wait 2");
         Assert.NotNull(Find("PausePanel"));
-        Assert.Equal(76f, timer.timeLeft, 1);
+        Assert.Equal(80f, timer.timeLeft, 1);
         Run("Resume", "wait 1");
-        Assert.Equal(75f, timer.timeLeft, 1);
+        Assert.Equal(79f, timer.timeLeft, 1);
         Run("Next");
         Assert.Equal("Level2", Application.loadedLevelName);
         foreach (var (command, scene) in new[] { ("Retry", "Level2"), ("Level", "LevelSelection"), ("Level1", "Level1"), ("Menu", "MainMenu"), ("play", "LevelSelection"), ("Level1", "Level1"), ("Escape", "LevelSelection") })
@@ -230,6 +230,8 @@ public class GameTests
         Assert.True(Car.rigidbody.isKinematic);
         Run("Level");
         Assert.True(Clickable("Level2"));
+        Run("Level1", "wait 4", "enter Parking1", "enter Parking2", "enter Parking3", "Level");
+        Assert.False(Clickable("Level3"));
         StartLevel(20);
         Run("enter Parking1", "enter Parking2", "enter Parking3");
         Assert.NotNull(Find("LastLevelComplete"));
@@ -239,7 +241,7 @@ public class GameTests
     public void RunningOutOfTimeEndsTheLevel()
     {
         StartLevel(1);
-        Run("wait 77");
+        Run("wait 81");
         Assert.Equal(0f, timer.timeLeft);
         Assert.Equal("Score : 00", TextOf("score_txt"));
         Run("playerHit", "playerHit", "playerHit", "enter Parking1", "enter Parking2", "enter Parking3");
