@@ -214,11 +214,10 @@ public class GamePlay : MonoBehaviour
         PlayerCamera._height = cameraP[CarNumber-1,1];
 
         // Countdown timer
-        string index = Application.loadedLevelName;
-        string[] temp1 = index.Split('l');
+        string[] nameParts = Application.loadedLevelName.Split('l');
         // Scene names look like "Level7": splitting on lowercase 'l' gives { "Leve", "7" }, so the
         // second part is the level number. Any other name format makes this parse fail.
-        currentlevel = int.Parse(temp1[1]);
+        currentlevel = int.Parse(nameParts[1]);
         timer.currentLevel = currentlevel;
         // The row is the car and the column is the level, plus 30. For example, car 1 on level 1
         // gets 50 + 30 = 80. The level must be 1 to 20 and CarNumber 1 or 2, or the index goes out
@@ -226,10 +225,9 @@ public class GamePlay : MonoBehaviour
         timer.timeLeft = levelTimer[CarNumber-1,currentlevel - 1] + 30;
 
         // visual 3 lives limit
-        GameObject temp2 = GameObject.Find("SP_Health_bttn");
         life = 3;
-        Image g = temp2.transform.GetChild(0).GetComponent<Image>();
-        g.color = new Color32(180, 36, 36, 255);
+        Image healthIcon = GameObject.Find("SP_Health_bttn").transform.GetChild(0).GetComponent<Image>();
+        healthIcon.color = new Color32(180, 36, 36, 255);
 
         // Collision Sprite
         CollisionSprite = GameObject.Find("CollisionSprite").GetComponent<Image>();
@@ -301,17 +299,16 @@ public class GamePlay : MonoBehaviour
         // visual for lives and total parking left
         PText.text = life + "  /  E : " + ParkingAreaLeft;
 
-        GameObject temp2 = GameObject.Find("SP_Health_bttn");
-        Image g = temp2.transform.GetChild(0).GetComponent<Image>();
+        Image healthIcon = GameObject.Find("SP_Health_bttn").transform.GetChild(0).GetComponent<Image>();
 
         // Visual for ling according to lives left
         if (life == 2)
         {
-            g.color = new Color32(255, 150, 150, 255);
+            healthIcon.color = new Color32(255, 150, 150, 255);
         }
         if (life == 1)
         {
-            g.color = Color.yellow;
+            healthIcon.color = Color.yellow;
         }
 
         // levelFailed clears GameStart, so later hits return early and life never drops below
@@ -394,8 +391,7 @@ public class GamePlay : MonoBehaviour
     public void Next()
     {
         Debug.Log("Next");
-        int currentLevel = Application.loadedLevel;
-        Application.LoadLevel(currentLevel + 1);
+        Application.LoadLevel(Application.loadedLevel + 1);
 
     }
     public void Retry()
