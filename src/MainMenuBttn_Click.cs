@@ -13,8 +13,7 @@ public const float DefaultVolumeLevel = .5f;
     // Use this for initialization
     void Start()
     {
-				string _isLoginOnce;
-				_isLoginOnce = PlayerPrefs.GetString ("_isLoginOnce");
+				string _isLoginOnce = PlayerPrefs.GetString ("_isLoginOnce");
 				// Any stored value other than "True" counts as a first launch and writes the
 				// defaults, so both volumes start at full.
 				if (_isLoginOnce != "True") {
